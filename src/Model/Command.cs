@@ -1,0 +1,57 @@
+namespace PhilipsRemoteControl.Model
+{
+    /// <summary>
+    /// Member names are sent verbatim as the "key" value, so renaming a member changes what the TV
+    /// receives. Parsing is by name, so member order is free.
+    /// </summary>
+    public enum Command
+    {
+        Standby,
+        Back,
+        Find,
+        RedColour,
+        GreenColour,
+        YellowColour,
+        BlueColour,
+        Home,
+        VolumeUp,
+        VolumeDown,
+        Mute,
+        Options,
+        Dot,
+        Digit0,
+        Digit1,
+        Digit2,
+        Digit3,
+        Digit4,
+        Digit5,
+        Digit6,
+        Digit7,
+        Digit8,
+        Digit9,
+        Info,
+        CursorUp,
+        CursorDown,
+        CursorLeft,
+        CursorRight,
+        Confirm,
+        Next,
+        Previous,
+        Adjust,
+        WatchTV,
+        Viewmode,
+        Teletext,
+        Subtitle,
+        ChannelStepUp,
+        ChannelStepDown,
+        Source,
+        AmbilightOnOff,
+        PlayPause,
+        Pause,
+        FastForward,
+        Stop,
+        Rewind,
+        Record,
+        Online,
+    }
+}
