@@ -84,7 +84,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Resource = "/1/ambilight/mode";
                 request.RequestFormat = DataFormat.Json;
                 request.Method = Method.POST;
-                request.Timeout = 5;
+                request.Timeout = 5000;
 
                 // current takes the button parameter, expected to be Internal, manual or expert.
                 PhilipsRemoteControl.Model.Ambilight ambilight = new Ambilight { current = mode };
@@ -136,7 +136,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Resource = "/1/sources/current";
                 request.RequestFormat = DataFormat.Json;
                 request.Method = Method.POST;
-                request.Timeout = 5;
+                request.Timeout = 5000;
 
                 PhilipsRemoteControl.Model.Source s = new Source { id = source };
 
@@ -188,7 +188,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Resource = "/1/ambilight/cached";
                 request.RequestFormat = DataFormat.Json;
                 request.Method = Method.POST;
-                request.Timeout = 5;                
+                request.Timeout = 5000;                
 
                 // All three values are passed through unchecked; the picker supplies 0 to 255.
                 Color c = new Color { b = b, r = r, g = g };
