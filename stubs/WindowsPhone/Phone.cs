@@ -122,7 +122,7 @@ namespace WindowsPhone
             if (e == null || e.Visibility == Visibility.Collapsed)
                 yield break;
             yield return e;
-            IEnumerable inner = e is StackPanel ? ((StackPanel)e).Children : e is ContentControl ? new[] { ((ContentControl)e).Content } : new object[0];
+            IEnumerable inner = e is StackPanel panel ? panel.Children : e is ContentControl control ? new[] { control.Content } : new object[0];
             foreach (object child in inner)
                 foreach (FrameworkElement within in Elements(child))
                     yield return within;
@@ -133,14 +133,14 @@ namespace WindowsPhone
             Out.WriteLine("== " + page.GetType().Name + " ==");
             foreach (FrameworkElement e in Elements(page))
             {
-                if (e is TextBlock)
-                    Out.WriteLine(((TextBlock)e).Text);
-                else if (e is Button)
-                    Out.WriteLine("[" + ((Button)e).Content + "]");
-                else if (e is TextBox)
-                    Out.WriteLine(e.Name + ": " + ((TextBox)e).Text);
-                else if (e is CheckBox)
-                    Out.WriteLine(e.Name + ": " + (((CheckBox)e).IsChecked ? "[x] " : "[ ] ") + ((CheckBox)e).Content);
+                if (e is TextBlock block)
+                    Out.WriteLine(block.Text);
+                else if (e is Button button)
+                    Out.WriteLine("[" + button.Content + "]");
+                else if (e is TextBox box)
+                    Out.WriteLine(e.Name + ": " + box.Text);
+                else if (e is CheckBox check)
+                    Out.WriteLine(e.Name + ": " + (check.IsChecked ? "[x] " : "[ ] ") + check.Content);
                 else if (e is ColorHexagonPicker)
                     Out.WriteLine("(colour picker)");
             }
