@@ -19,7 +19,7 @@ namespace PhilipsRemoteControl.Utils
         /// Fire-and-forget: returns before the TV answers, and the result is only shown to the
         /// user.
         /// </summary>
-        internal static void Send(Command Button)
+        internal static void Send(Command command)
         {
             try
             {
@@ -31,7 +31,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Method = Method.POST;
 
                 // Enum name becomes the key text, e.g. Command.VolumeUp sends {"key":"VolumeUp"}.
-                KeyPress kp = new KeyPress { key = Button.ToString() };
+                KeyPress kp = new KeyPress { key = command.ToString() };
 
                 request.AddBody(kp);
 
