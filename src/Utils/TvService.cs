@@ -87,7 +87,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Timeout = 5000;
 
                 // current takes the button parameter, expected to be Internal, manual or expert.
-                PhilipsRemoteControl.Model.Ambilight ambilight = new Ambilight { current = mode };
+                Ambilight ambilight = new Ambilight { current = mode };
 
                 request.AddBody(ambilight);
 
@@ -138,7 +138,7 @@ namespace PhilipsRemoteControl.Utils
                 request.Method = Method.POST;
                 request.Timeout = 5000;
 
-                PhilipsRemoteControl.Model.Source s = new Source { id = source };
+                Source s = new Source { id = source };
 
                 request.AddBody(s);
 
@@ -194,7 +194,7 @@ namespace PhilipsRemoteControl.Utils
                 Color c = new Color { b = b, r = r, g = g };
                 // The same Color instance fills both left and right of layer1; top and bottom stay
                 // null.
-                PhilipsRemoteControl.Model.Ambilight ambilight = new Ambilight { layer1 = new Layer { left = c, right = c }, current = "manual" };
+                Ambilight ambilight = new Ambilight { layer1 = new Layer { left = c, right = c }, current = "manual" };
 
                 request.AddBody(ambilight);
 
